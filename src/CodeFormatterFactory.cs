@@ -194,9 +194,8 @@ namespace CodeFormatter
                 while (ie.MoveNext())
                 {
                     temps = ie.Current.ToString();
-                    // Comparison ignores case and surrounding spaces, so "INT" is found as the
-                    // keyword "int".
-                    if (temps.Trim().ToLower() == buf.Trim().ToLower())
+                    // Comparison ignores case, so "INT" is found as the keyword "int".
+                    if (temps.ToLower() == buf.ToLower())
                     {
                        return pos + 1;
                     }
@@ -303,10 +302,10 @@ namespace CodeFormatter
             }
             else
             {
-                // Past the end this returns the last character again without moving n, so a loop
-                // waiting for a particular character can spin forever if that character is the
-                // last one or absent; an empty source makes this index -1.
-                return this.sourceCode[this.sourceCode.Length - 1];
+                // Past the end this returns '\0' and still moves n, so n > Length tells that the
+                // last read was not a real character.
+                n = n + 1;
+                return '\0';
             }
         }
 
@@ -333,7 +332,7 @@ namespace CodeFormatter
 
             //--------------------------下面开始执行词法分析---------------------
 
-            while (jfb < this.sourceCode.Length - 1) // 从它的第一个字符开始分析，这是个循环
+            while (jfb < this.sourceCode.Length) // 从它的第一个字符开始分析，这是个循环
             {
                 //---------------以单词位单位进行扫描--------------
 
@@ -357,8 +356,8 @@ namespace CodeFormatter
                     ch_manage(temps);
 
                     // Steps back over the character that ended the word so it is scanned next,
-                    // except at the very end of the source.
-                    if (jfb < this.sourceCode.Length)
+                    // unless the read went past the end of the source.
+                    if (jfb <= this.sourceCode.Length)
                     {
                         jfb--;
                     }
@@ -377,7 +376,7 @@ namespace CodeFormatter
                     temps = joinString(buffer3, buffer3.Length);
                     cs_manage(temps);
                     
-                    if (jfb < this.sourceCode.Length)
+                    if (jfb <= this.sourceCode.Length)
                     {
                         jfb--;
                     }
@@ -394,7 +393,7 @@ namespace CodeFormatter
                         buffer = this.getchc(ref jfb);
                         if (buffer == '=')
                         {
-                            OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}", "/=", 4, 32));
+                            OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}", "/=", 4, 31));
                         }
                         else
                         {
@@ -412,8 +411,7 @@ namespace CodeFormatter
                                 {
                                         num4 = 0;    
                                         // With no closing '*' this loop never exits, because
-                                        // getchc keeps returning the last character at end of
-                                        // input.
+                                        // getchc keeps returning '\0' at end of input.
                                         while(buffer!= '*')
                                         {
                                             buffer = this.getchc(ref jfb);
@@ -424,10 +422,6 @@ namespace CodeFormatter
                                             {
                                                 num4++;
                                             }
-                                            else//匹配失败，继续     
-                                            {
-                                                buffer = this.getchc(ref jfb);
-                                            }           
                                 }
                             }
                         }              
@@ -450,7 +444,7 @@ namespace CodeFormatter
                     // before falling back to "<".
                     buffer3[0] = buffer;
                     buffer = this.getchc(ref jfb);
-                    if (jfb < this.sourceCode.Length)
+                    if (jfb <= this.sourceCode.Length)
                     {
                         buffer3[1] = buffer;
                         buffer3[2] = '\0';
@@ -488,14 +482,14 @@ namespace CodeFormatter
                 
                     else
                     {
-                        // At end of input only the single first character is looked up; errors
-                        // found here are reported but not added to the error count.
+                        // At end of input only the single first character is looked up.
                         buffer3[2] = '\0';  
                         temps = joinString(buffer3, 1);
                         num2 = find(temps, 4, 1);
                         if (num2 == 0)
                         {
                             er_manage(buffer3[0], lineno);
+                            error++;
                         }
                         else
                         {
@@ -503,11 +497,6 @@ namespace CodeFormatter
                         }
                     }
                 }
-                    
-                // This read advances one character past every token, so the character right after
-                // each token is skipped before the next scan; the jfb-- steps inside the branches
-                // only partly offset it.
-                buffer = this.getchc(ref jfb); //一次识别完成，继续读入下一个字符
 
             }  //---------------------------out-----------------------------------------
 

@@ -24,5 +24,20 @@ namespace CodeFormatter.Tests
                 Assert.Contains("for (i = 1; i < 10; i++)", form.Controls["richTextBox1"].Text);
             }
         }
+
+        [Fact]
+        public void AnalyzeListsTheSampleTokens()
+        {
+            using (Form1 form = ShowForm())
+            {
+                ((Button)form.Controls["button1"]).PerformClick();
+                string messages = form.Controls["textBox1"].Text;
+                Assert.Contains("int\t\t\t1\t\t\t17\r\n", messages);
+                Assert.Contains("main\t\t\t2\t\t\t4\r\n", messages);
+                Assert.Contains("10\t\t\t3\t\t\t3\r\n", messages);
+                Assert.Contains("+=\t\t\t4\t\t\t28\r\n", messages);
+                Assert.EndsWith("共有 0 个错误.\n\r\n", messages);
+            }
+        }
     }
 }
