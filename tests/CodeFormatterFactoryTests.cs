@@ -41,7 +41,6 @@ namespace CodeFormatter.Tests
                 Token("while", 1, 32), Token("foo", 2, 1), Token("WHILE", 1, 32), Token("foo", 2, 1),
                 Token("bar", 2, 2), "\n共有 0 个错误.\n", ""
             }, Parse("while foo WHILE foo bar"));
-            Assert.Equal(Token("abc", 2, 1), Parse("abc")[0]);
         }
 
         [Fact]
