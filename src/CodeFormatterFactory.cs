@@ -345,8 +345,11 @@ namespace CodeFormatter
                 {
                     while (((buffer >= 'A' && buffer <= 'Z') || (buffer >= 'a' && buffer <= 'z') || buffer == '_' || (buffer >= '0' && buffer <= '9'))) //如果进入这个循环，说明已经开始分析第一个字符成功，接下来判断后面多个字符是否为一个标识符 
                     {
-                        // Words or numbers of 30 or more characters overflow buffer3, since one
-                        // slot is also needed for the terminating '\0'.
+                        // buffer3 grows when full, keeping one slot for the terminating '\0'.
+                        if (num1 == buffer3.Length - 1)
+                        {
+                            Array.Resize(ref buffer3, buffer3.Length * 2);
+                        }
                         buffer3[num1++] = buffer;
                         buffer = this.getchc(ref jfb);
                     }
@@ -367,6 +370,10 @@ namespace CodeFormatter
                 {
                     while (((buffer >= '0' && buffer <= '9'))) //如果进入这个循环，说明已经开始分析数字成功，接下来判断后面多个字符是否为一个整数
                     {
+                        if (num1 == buffer3.Length - 1)
+                        {
+                            Array.Resize(ref buffer3, buffer3.Length * 2);
+                        }
                         buffer3[num1++] = buffer;
                         buffer = this.getchc(ref jfb);
                     }
@@ -381,7 +388,7 @@ namespace CodeFormatter
                         jfb--;
                     }
                 }
-                else if (buffer == ' ' || buffer == '\t') // 空白字符直接跳过
+                else if (buffer == ' ' || buffer == '\t' || buffer == '\r') // 空白字符直接跳过（含CRLF行尾的'\r'）
                 {
                 }
                 else if (buffer == '\n')
@@ -407,12 +414,11 @@ namespace CodeFormatter
                                 num4 = 0;//记录匹配数目   
                                 buffer = this.getchc(ref jfb);
 
-                                while(num4!=2)
+                                // An unclosed comment runs to the end of the source.
+                                while(num4!=2 && jfb <= this.sourceCode.Length)
                                 {
                                         num4 = 0;    
-                                        // With no closing '*' this loop never exits, because
-                                        // getchc keeps returning '\0' at end of input.
-                                        while(buffer!= '*')
+                                        while(buffer!= '*' && jfb <= this.sourceCode.Length)
                                         {
                                             buffer = this.getchc(ref jfb);
                                         }

@@ -109,7 +109,15 @@ namespace CodeFormatter
 		private void Form1_Load(object sender, System.EventArgs e)
 		{
 			// 从文件载入源程序内容到源内容框 richTextBox1
-			richTextBox1.LoadFile(@".\1.rtf", RichTextBoxStreamType.RichText);
+			try
+			{
+				richTextBox1.LoadFile(@".\1.rtf", RichTextBoxStreamType.RichText);
+			}
+			catch (Exception ex) when (ex is System.IO.IOException || ex is ArgumentException)
+			{
+				// Without a readable rich-text 1.rtf the upper box starts empty and the reason is shown below it.
+				textBox1.Text = ex.Message;
+			}
 		}
 
 	}

@@ -41,6 +41,9 @@ namespace CodeFormatter.Tests
                 Token("while", 1, 32), Token("foo", 2, 1), Token("WHILE", 1, 32), Token("foo", 2, 1),
                 Token("bar", 2, 2), "\n共有 0 个错误.\n", ""
             }, Parse("while foo WHILE foo bar"));
+            string word = new string('w', 40), digits = new string('9', 40);
+            Assert.Equal(new[] { Token(word, 2, 1), Token(digits, 3, 1), "\n共有 0 个错误.\n", "" },
+                         Parse(word + " " + digits));
         }
 
         [Fact]
@@ -73,6 +76,7 @@ namespace CodeFormatter.Tests
             {
                 Token("x", 2, 1), Token("\"", 4, 37), Token("\"", 4, 37), Token("y", 2, 2), "\n共有 0 个错误.\n", ""
             }, Parse("/* **/x \"s /* t\" /*a*/y"));
+            Assert.Equal(new[] { Token("x", 2, 1), "\n共有 0 个错误.\n", "" }, Parse("x /* never closed"));
         }
 
         [Fact]
@@ -83,6 +87,8 @@ namespace CodeFormatter.Tests
                 "错误关键字: @ ，所在行: 1", Token("x", 2, 1), "错误关键字: $ ，所在行: 3", Token("y", 2, 2),
                 "错误关键字: @ ，所在行: 4", "\n共有 3 个错误.\n", ""
             }, Parse("@\n\nx $ y\n@"));
+            Assert.Equal(new[] { Token("x", 2, 1), "错误关键字: @ ，所在行: 2", "\n共有 1 个错误.\n", "" },
+                         Parse("x\r\n@"));
             Assert.Equal(new[] { "\n共有 0 个错误.\n", "" }, Parse(""));
         }
     }

@@ -7,10 +7,10 @@ namespace CodeFormatter.Tests
 {
     public class Form1Tests
     {
-        private static Form1 ShowForm()
+        private static Form1 ShowForm(string directory)
         {
             // Form1 loads .\1.rtf from the working directory; the build copies it beside the tests.
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            Directory.SetCurrentDirectory(directory);
             Form1 form = new Form1();
             form.Show();
             return form;
@@ -19,16 +19,26 @@ namespace CodeFormatter.Tests
         [Fact]
         public void StartLoadsTheSampleSource()
         {
-            using (Form1 form = ShowForm())
+            using (Form1 form = ShowForm(AppDomain.CurrentDomain.BaseDirectory))
             {
                 Assert.Contains("for (i = 1; i < 10; i++)", form.Controls["richTextBox1"].Text);
             }
         }
 
         [Fact]
+        public void StartWithoutTheSampleLeavesTheUpperBoxEmpty()
+        {
+            using (Form1 form = ShowForm(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName))
+            {
+                Assert.Equal("", form.Controls["richTextBox1"].Text);
+                Assert.Contains("1.rtf", form.Controls["textBox1"].Text);
+            }
+        }
+
+        [Fact]
         public void AnalyzeListsTheSampleTokens()
         {
-            using (Form1 form = ShowForm())
+            using (Form1 form = ShowForm(AppDomain.CurrentDomain.BaseDirectory))
             {
                 ((Button)form.Controls["button1"]).PerformClick();
                 string messages = form.Controls["textBox1"].Text;
