@@ -324,7 +324,9 @@ namespace CodeFormatter
             int num4;
             int num2;
             int error = 0; // 错误数
-            char[] buffer3  = new char[30]; //一个字符数组，用于存放构成单词符号的字符 
+            // Sized past the source's length, so a word or number as long as the whole source still
+            // leaves a slot for its terminating '\0'.
+            char[] buffer3  = new char[30 + this.sourceCode.Length]; //一个字符数组，用于存放构成单词符号的字符 
             string  temps = "";
 
             int jfb = 0;// 当前读取位置
@@ -345,11 +347,6 @@ namespace CodeFormatter
                 {
                     while (((buffer >= 'A' && buffer <= 'Z') || (buffer >= 'a' && buffer <= 'z') || buffer == '_' || (buffer >= '0' && buffer <= '9'))) //如果进入这个循环，说明已经开始分析第一个字符成功，接下来判断后面多个字符是否为一个标识符 
                     {
-                        // buffer3 grows when full, keeping one slot for the terminating '\0'.
-                        if (num1 == buffer3.Length - 1)
-                        {
-                            Array.Resize(ref buffer3, buffer3.Length * 2);
-                        }
                         buffer3[num1++] = buffer;
                         buffer = this.getchc(ref jfb);
                     }
@@ -370,10 +367,6 @@ namespace CodeFormatter
                 {
                     while (((buffer >= '0' && buffer <= '9'))) //如果进入这个循环，说明已经开始分析数字成功，接下来判断后面多个字符是否为一个整数
                     {
-                        if (num1 == buffer3.Length - 1)
-                        {
-                            Array.Resize(ref buffer3, buffer3.Length * 2);
-                        }
                         buffer3[num1++] = buffer;
                         buffer = this.getchc(ref jfb);
                     }
