@@ -319,10 +319,10 @@ namespace CodeFormatter
         public void Parse()
         {
             char buffer;
-            int num1;
+            int length;
             int lineno = 1;
-            int num4;
-            int num2;
+            int matched;
+            int number;
             int error = 0; // 错误数
             // Sized past the source's length, so a word or number as long as the whole source still
             // leaves a slot for its terminating '\0'.
@@ -340,17 +340,17 @@ namespace CodeFormatter
 
                 // --------------做相应处理--------------
 
-                num1 = 0; // 把num1清0 
+                length = 0; // 把length清0 
                 buffer = this.getchc(ref jfb);   // 把sourceBox文本框原文件逐个读取的一个字符传送给buffer
                 // Letters and '_' start a word; digits may follow after the first character.
                 if ((buffer >= 'A' && buffer <= 'Z') || (buffer >= 'a' && buffer <= 'z') || buffer == '_')//首先判断buffer是否为字母，若是： 
                 {
                     while (((buffer >= 'A' && buffer <= 'Z') || (buffer >= 'a' && buffer <= 'z') || buffer == '_' || (buffer >= '0' && buffer <= '9'))) //如果进入这个循环，说明已经开始分析第一个字符成功，接下来判断后面多个字符是否为一个标识符 
                     {
-                        buffer3[num1++] = buffer;
+                        buffer3[length++] = buffer;
                         buffer = this.getchc(ref jfb);
                     }
-                    buffer3[num1++] = '\0'; //一个单词数组装入结束标志
+                    buffer3[length++] = '\0'; //一个单词数组装入结束标志
 
                     temps = joinString(buffer3, buffer3.Length);
                     ch_manage(temps);
@@ -367,11 +367,11 @@ namespace CodeFormatter
                 {
                     while (((buffer >= '0' && buffer <= '9'))) //如果进入这个循环，说明已经开始分析数字成功，接下来判断后面多个字符是否为一个整数
                     {
-                        buffer3[num1++] = buffer;
+                        buffer3[length++] = buffer;
                         buffer = this.getchc(ref jfb);
                     }
 
-                    buffer3[num1++] = '\0'; //一个单词数组装入结束标志
+                    buffer3[length++] = '\0'; //一个单词数组装入结束标志
 
                     temps = joinString(buffer3, buffer3.Length);
                     cs_manage(temps);
@@ -404,22 +404,22 @@ namespace CodeFormatter
                             }
                             else if (buffer == '*')//修改判断处理
                             {
-                                num4 = 0;//记录匹配数目   
+                                matched = 0;//记录匹配数目   
                                 buffer = this.getchc(ref jfb);
 
                                 // An unclosed comment runs to the end of the source.
-                                while(num4!=2 && jfb <= this.sourceCode.Length)
+                                while(matched!=2 && jfb <= this.sourceCode.Length)
                                 {
-                                        num4 = 0;    
+                                        matched = 0;    
                                         while(buffer!= '*' && jfb <= this.sourceCode.Length)
                                         {
                                             buffer = this.getchc(ref jfb);
                                         }
-                                        num4++;//num4代表共成功匹配几次
+                                        matched++;//matched代表共成功匹配几次
                                         buffer = this.getchc(ref jfb);
                                             if (buffer == '/')
                                             {
-                                                num4++;
+                                                matched++;
                                             }
                                 }
                             }
@@ -450,14 +450,14 @@ namespace CodeFormatter
 
                         temps = joinString(buffer3, 2);
 
-                        num2 = find(temps, 4, 1);
+                        number = find(temps, 4, 1);
                         
-                        if(num2 == 0)
+                        if(number == 0)
                         {
                             buffer3[2] = '\0';  
                             temps = joinString(buffer3, 1);
-                            num2 = find(temps, 4, 1);
-                            if (num2 == 0)
+                            number = find(temps, 4, 1);
+                            if (number == 0)
                             {
                                 er_manage(buffer3[0], lineno);
                                 error++;
@@ -468,13 +468,13 @@ namespace CodeFormatter
                             }
                             else
                             {
-                                OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}\t",  temps, 4, num2));            
+                                OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}\t",  temps, 4, number));            
                                 jfb--;
                             }
                         } 
                         else
                         {
-                            OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}",  temps, 4, num2));          
+                            OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}",  temps, 4, number));          
                                 
                         }
                     }
@@ -484,15 +484,15 @@ namespace CodeFormatter
                         // At end of input only the single first character is looked up.
                         buffer3[2] = '\0';  
                         temps = joinString(buffer3, 1);
-                        num2 = find(temps, 4, 1);
-                        if (num2 == 0)
+                        number = find(temps, 4, 1);
+                        if (number == 0)
                         {
                             er_manage(buffer3[0], lineno);
                             error++;
                         }
                         else
                         {
-                            OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}",  temps, 4, num2));           
+                            OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}",  temps, 4, number));           
                         }
                     }
                 }
