@@ -150,7 +150,7 @@ namespace CodeFormatter
             // 生成字符串
             for (int i = 0; i <= pos-1; i++)
             {
-                buf2 = buf2 + (char)(tempdtb[pos-i-1] + 48); ;
+                buf2 = buf2 + (char)(tempdtb[pos-i-1] + 48);
             }
             // 返回
             return buf2;
@@ -341,7 +341,7 @@ namespace CodeFormatter
                 // --------------做相应处理--------------
 
                 length = 0; // 把length清0 
-                buffer = this.getchc(ref jfb);   // 把sourceBox文本框原文件逐个读取的一个字符传送给buffer
+                buffer = this.getchc(ref jfb);   // 把源程序逐个读取的一个字符传送给buffer
                 // Letters and '_' start a word; digits may follow after the first character.
                 if ((buffer >= 'A' && buffer <= 'Z') || (buffer >= 'a' && buffer <= 'z') || buffer == '_')//首先判断buffer是否为字母，若是： 
                 {
@@ -402,7 +402,7 @@ namespace CodeFormatter
                                 OutputList.Add(String.Format("{0}\t\t\t{1}\t\t\t{2}","/" ,4 ,13));
                                 jfb = jfb - 1;
                             }
-                            else if (buffer == '*')//修改判断处理
+                            else
                             {
                                 matched = 0;//记录匹配数目   
                                 buffer = this.getchc(ref jfb);
